@@ -14,6 +14,8 @@ public class GameManager : MonoBehaviour {
 	public Text _list;
 	/* Timer */
 	public Text _timer;
+	/* Address of the game's socket.io server */
+	public string _serverURL = "http://203.0.113.10:8080/";
 	SocketIOClient.Client socket;
 
 	// Monster AI
@@ -31,7 +33,7 @@ public class GameManager : MonoBehaviour {
 		monster = GameObject.FindGameObjectWithTag("Monster");
 		isDie = monster.GetComponent<MonsterAI> ().isDie;
 
-		socket = new SocketIOClient.Client("http://203.0.113.10:8080/");
+		socket = new SocketIOClient.Client(_serverURL);
 		// The handler is attached before connecting, so events that arrive right after the
 		// connection are still handled.
 		socket.Message += SocketMessage;
