@@ -199,13 +199,13 @@ public class Cannon : MonoBehaviour {
 	
 	public void SocketIO_UpdateCannon(){
 		if(tempPower > 0){
-			AddPower(tempPower);
-			tempPower = 0;
+			// Votes come in on the socket's thread, so the count is taken and reset in one step.
+			AddPower(System.Threading.Interlocked.Exchange(ref tempPower, 0));
 		}
 	}
 	
 	public void SocketIO_HandleAddPower(){
-		tempPower ++;
+		System.Threading.Interlocked.Increment(ref tempPower);
 	}
 	//Socket.IO Region
 }

@@ -51,9 +51,11 @@ public class GameManager : MonoBehaviour {
 		/* Set maxmium text lenth */
 		if (_list.text.Length > 3000) {
 			// New names are prepended, so the oldest entries sit at the end. Text over 3000
-			// characters is cut at the first newline at or after index 1200, dropping that tail.
+			// characters is cut at the first newline at or after index 1200, dropping that tail;
+			// with no newline there it stays whole.
 			int start = _list.text.IndexOf ('\n', (1200));
-			_list.text = _list.text.Substring (0, start);
+			if (start >= 0)
+				_list.text = _list.text.Substring (0, start);
 		}
 		// The newest entry goes on top, separated by a blank line.
 		_list.text = i_name + "\n\n" + _list.text;
@@ -153,7 +155,8 @@ public class GameManager : MonoBehaviour {
 	/// socket_updatemsg.
 	/// </summary>
 	private void socket_addmsg(string i_msg) {
-		temp_msgs.Add (i_msg);
+		// Messages arrive on the socket's thread, so the queue is locked while Update drains it.
+		lock (temp_msgs) temp_msgs.Add (i_msg);
 	}
 
 	private void socket_updatemsg() {
@@ -165,9 +168,11 @@ public class GameManager : MonoBehaviour {
 		
 		// Drains the queue in arrival order. Each entry is prepended, so the last one ends up on
 		// top.
-		foreach (string temp in temp_msgs) {
-			AddNewToList(temp);
+		lock (temp_msgs) {
+			foreach (string temp in temp_msgs) {
+				AddNewToList(temp);
+			}
+			temp_msgs.Clear ();
 		}
-		temp_msgs.Clear ();
 	}
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 public class SoundManager : MonoBehaviour {
 
 	/// <summary>
-	/// These are indices into _clips and must match the load order in Start.
+	/// These are indices into _clips and must match the load order in Awake.
 	/// </summary>
 	public const int soundExplosion = 0;
 	public const int soundHit = 1;
@@ -35,8 +35,9 @@ public class SoundManager : MonoBehaviour {
 	/// <summary>
 	/// initialize all the volume and music
 	/// Load music from local folder,create the audio source
+	/// Awake runs as soon as the component is added, so a lazily created manager plays at once.
 	/// </summary>
-	void Start () {
+	void Awake () {
 		// Clips load from the Resources/Sounds folder, and a missing file leaves a null entry.
 		_clips = new AudioClip[5];
 		// load audio effect

@@ -90,6 +90,32 @@ public class RemotePlayTests : IDisposable
     }
 
     [Fact]
+    public void ChatThatArrivesWhileFramesRunIsListedOnceEach()
+    {
+        UnityEngine.UI.Text list = Find<GameManager>("GameManager")._list;
+        string[] texts = Enumerable.Range(0, 600).Select(i => i.ToString()).ToArray();
+        foreach (string text in texts) server.StandardInput.WriteLine("message " + text);
+        string output = "";
+        // Frames of no time run back to back while the burst comes in on the socket's thread.
+        for (var clock = Stopwatch.StartNew(); !(output += Output()).Contains("\n599\n") && clock.ElapsedMilliseconds < 5000;) Engine.Step(0);
+        Engine.Step(Dt);
+        Assert.Equal(string.Concat(texts.Reverse().Select(text => text + "\n\n")), list.text);
+    }
+
+    [Fact]
+    public void AChatEntryLongerThanTheListCutStaysAndLaterChatStillComesIn()
+    {
+        UnityEngine.UI.Text list = Find<GameManager>("GameManager")._list;
+        string entry = new string('x', 4000);
+        foreach (string text in new[] { entry, "one", "two" })
+        {
+            Send("message " + text);
+            Engine.Step(Dt);
+        }
+        Assert.Equal("two\n\none\n\n" + entry, list.text);
+    }
+
+    [Fact]
     public void APlayerListFillsPlayerStatesWithoutAnIncompleteLastTripleAndLogsEachPlayer()
     {
         string output = Send("showPlayerList 1,Ann,5,2,Bob,7,3,Cy");
