@@ -92,7 +92,7 @@ public class Cannon : MonoBehaviour {
 		_animator.SetTrigger("Bump");
 		
 		// play SFX
-		SoundManager.sharedSoundManager().PlaySoundEffect(4);
+		SoundManager.sharedSoundManager().PlaySoundEffect(SoundManager.soundCharge);
 		
 		// fire if power is full
 		if(_power >= FULLPOWER ){
@@ -116,7 +116,7 @@ public class Cannon : MonoBehaviour {
 		//shoot the first type of bullet if counter has run out
 		if(_counter <= 0.0f){
 			//Play sound
-			SoundManager.sharedSoundManager().PlaySoundEffect(2);
+			SoundManager.sharedSoundManager().PlaySoundEffect(SoundManager.soundLaser);
 			
 			GameObject bullet = Instantiate(_bulletPrefab) as GameObject;
 			bullet.transform.parent = transform;
@@ -134,7 +134,7 @@ public class Cannon : MonoBehaviour {
 			_laserBall.SetActive(true);
 		}else{
 			//play SFX
-			SoundManager.sharedSoundManager().PlaySoundEffect(3);
+			SoundManager.sharedSoundManager().PlaySoundEffect(SoundManager.soundLaserLarge);
 			
 			//Shoot second type of bullet
 			GameObject bullet = Instantiate(_bulletPrefab2) as GameObject;

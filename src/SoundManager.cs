@@ -3,7 +3,7 @@ using UnityEngine;
 public class SoundManager : MonoBehaviour {
 
 	/// <summary>
-	/// These are indices into _clips and must match the load order in Awake.
+	/// These are indices into _clips, which Awake fills by them.
 	/// </summary>
 	public const int soundExplosion = 0;
 	public const int soundHit = 1;
@@ -42,11 +42,11 @@ public class SoundManager : MonoBehaviour {
 		_clips = new AudioClip[5];
 		// load audio effect
 		// pass the relative path
-		_clips [0] = Resources.Load ("Sounds/Explosion") as AudioClip;
-		_clips [1] = Resources.Load ("Sounds/Hit") as AudioClip;
-		_clips [2] = Resources.Load ("Sounds/Laser") as AudioClip;
-		_clips [3] = Resources.Load ("Sounds/LaserLarge") as AudioClip;
-		_clips [4] = Resources.Load ("Sounds/Charge") as AudioClip;
+		_clips [soundExplosion] = Resources.Load ("Sounds/Explosion") as AudioClip;
+		_clips [soundHit] = Resources.Load ("Sounds/Hit") as AudioClip;
+		_clips [soundLaser] = Resources.Load ("Sounds/Laser") as AudioClip;
+		_clips [soundLaserLarge] = Resources.Load ("Sounds/LaserLarge") as AudioClip;
+		_clips [soundCharge] = Resources.Load ("Sounds/Charge") as AudioClip;
 		// init the var _instance of static type,in order to share with other object
 		_instance = this;
 		// Two sources: the second loops background music, and the first plays overlapping one-shot
