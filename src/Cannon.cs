@@ -111,14 +111,13 @@ public class Cannon : MonoBehaviour {
 		_isFiring = true;
 		_counterFire = 1.3f;
 		_PS.Play();
-		GameObject bullets = GameObject.Find("Bullets");
 		
 		//shoot the first type of bullet if counter has run out
 		if(_counter <= 0.0f){
 			//Play sound
 			SoundManager.sharedSoundManager().PlaySoundEffect(SoundManager.soundLaser);
 			
-			GameObject bullet = Instantiate(_bulletPrefab) as GameObject;
+			GameObject bullet = Instantiate(_bulletPrefab);
 			bullet.transform.parent = transform;
 			bullet.transform.position = new Vector3(transform.position.x,transform.position.y,1.0f);
 			bullet.transform.rotation = transform.rotation;
@@ -137,7 +136,7 @@ public class Cannon : MonoBehaviour {
 			SoundManager.sharedSoundManager().PlaySoundEffect(SoundManager.soundLaserLarge);
 			
 			//Shoot second type of bullet
-			GameObject bullet = Instantiate(_bulletPrefab2) as GameObject;
+			GameObject bullet = Instantiate(_bulletPrefab2);
 			bullet.transform.parent = transform;
 			bullet.transform.position = new Vector3(transform.position.x,transform.position.y,0.0f);
 			bullet.transform.rotation = transform.rotation;

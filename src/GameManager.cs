@@ -53,7 +53,7 @@ public class GameManager : MonoBehaviour {
 			// New names are prepended, so the oldest entries sit at the end. Text over 3000
 			// characters is cut at the first newline at or after index 1200, dropping that tail;
 			// with no newline there it stays whole.
-			int start = _list.text.IndexOf ('\n', (1200));
+			int start = _list.text.IndexOf ('\n', 1200);
 			if (start >= 0)
 				_list.text = _list.text.Substring (0, start);
 		}
@@ -72,12 +72,11 @@ public class GameManager : MonoBehaviour {
 		}
 
 		// Decimal point
-		float _temp = (int)(Timer * 10);
-		float _temp2 = _temp / 10;
-		if ((_temp2 * 10) % 10 == 0)
-			_timer.text = _temp2.ToString () + ".0";
+		float shownTime = (int)(Timer * 10) / 10f;
+		if ((shownTime * 10) % 10 == 0)
+			_timer.text = shownTime.ToString () + ".0";
 		else
-			_timer.text = _temp2.ToString ();
+			_timer.text = shownTime.ToString ();
 
 		// If time out reload current level 
 		if (Timer < 1){

@@ -276,7 +276,7 @@ public class MonsterAI : MonoBehaviour {
 		// Runs entirely within one frame, where Time.deltaTime is constant. With deltaTime 0.02 it
 		// loops 50 times, each removing 0.02*hurt/MAX_HEALTH, so the bar's x scale drops by about
 		// hurt/MAX_HEALTH in one step. A full bar therefore has x scale 1.
-		for (float x = 0f; x < (1f) && healthBar != null; x += Time.deltaTime) 
+		for (float x = 0f; x < 1f && healthBar != null; x += Time.deltaTime) 
 		{			
 			healthBar.transform.localScale -= new Vector3 (Time.deltaTime * hurt / MAX_HEALTH, 0, 0);
 		}
@@ -300,15 +300,13 @@ public class MonsterAI : MonoBehaviour {
 		// Steering and velocity are both clamped to max_Velocity; e.g. a speed of 6 with max 5 is
 		// scaled by 5/6.
 		if (steering.magnitude > max_Velocity) {
-			float _temp = max_Velocity / steering.magnitude;
-			steering *= _temp;
+			steering *= max_Velocity / steering.magnitude;
 		}
 
 		// caculate and update velocity
 		this.velocity += steering * Time.deltaTime;
 		if (this.velocity.magnitude > max_Velocity) {
-			float _temp = max_Velocity / this.velocity.magnitude;
-			this.velocity *= _temp;
+			this.velocity *= max_Velocity / this.velocity.magnitude;
 		}
 		
 		transform.position += this.velocity * Time.deltaTime;
@@ -409,15 +407,13 @@ public class MonsterAI : MonoBehaviour {
 		// caculate and update steering
 		steering = desired - this.velocity;
 		if (steering.magnitude > max_carzyVelocity) {
-			float _temp = max_carzyVelocity / steering.magnitude;
-			steering *= _temp;
+			steering *= max_carzyVelocity / steering.magnitude;
 		}
 
 		// calculate and update velocity
 		this.velocity += steering * Time.deltaTime;
 		if (this.velocity.magnitude > max_carzyVelocity) {
-			float _temp = max_carzyVelocity / this.velocity.magnitude;
-			this.velocity *= _temp;
+			this.velocity *= max_carzyVelocity / this.velocity.magnitude;
 		}
 		
 		transform.position += this.velocity * Time.deltaTime;
