@@ -44,7 +44,6 @@ public static class Scenes
         new GameObject("healthBackground");
         foreach (float x in new[] { -6f, 6f })
             new GameObject("WayPoint") { tag = "WayPoint" }.transform.position = new Vector3(x, 1, 0);
-        new GameObject("Bullets");
         // Beams along the cannon's up axis: Bullet1 from the cannon up, Bullet2 (scale 5, 20 units out) both ways.
         GameObject bullet1 = Bullet("Bullet1", new Vector2(0.5f, 20), new Vector2(0, 10)), bullet2 = Bullet("Bullet2", new Vector2(0.2f, 8), new Vector2(0, 0));
         GameManager manager = new GameObject("GameManager").AddComponent<GameManager>();
